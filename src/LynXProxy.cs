@@ -257,8 +257,8 @@ namespace Telrilor.Sandhi.LynX {
 			if (!useLocalPath) {			
 				Assembly assembly = System.Reflection.Assembly.GetAssembly(typeof(Telrilor.Sandhi.LynX.WebProxy));
 				FileInfo fileinfo = new FileInfo(assembly.Location);
-				zipexe = fileinfo.DirectoryName + "\\zip.exe";
-				unzipexe = fileinfo.DirectoryName + "\\unzip.exe";
+				zipexe = Path.Combine(fileinfo.DirectoryName, "zip.exe");
+				unzipexe = Path.Combine(fileinfo.DirectoryName, "unzip.exe");
 			}
 			else {
 				zipexe = Path.Combine(UtilityPath, "zip.exe");
@@ -277,12 +277,12 @@ namespace Telrilor.Sandhi.LynX {
 		private byte[] ConvertStringToCompressedBytes(string zipexe, string data, Guid fileid) {
 			// Convert in compressed format.
 			string path = GetTempPath();
-			string filename = string.Format("{0}\\{1}{2}", path, fileid.ToString(), ".xml");
+			string filename = Path.Combine(path, fileid.ToString() + ".xml");
 			StreamWriter writer = new StreamWriter(filename, false, Encoding.Unicode);
 			writer.Write(data);
 			writer.Flush();
 			writer.Close();
-			string zipFilename = string.Format("{0}\\{1}{2}", path, fileid.ToString(), ".zip");
+			string zipFilename = Path.Combine(path, fileid.ToString() + ".zip");
 			ProcessStartInfo info = new ProcessStartInfo(zipexe);
 			info.Arguments = string.Format("-r \"{0}\" \"{1}\"", zipFilename, filename);
 			info.RedirectStandardOutput = true;
@@ -316,7 +316,7 @@ namespace Telrilor.Sandhi.LynX {
 		private byte[] ConvertFileToCompressedBytes(string zipexe, string uncompressedFile, Guid fileid) {
 			// Convert in compressed format.
 			string path = GetTempPath();
-			string zipFilename = string.Format("{0}\\{1}{2}", path, fileid.ToString(), ".zip");
+			string zipFilename = Path.Combine(path, fileid.ToString() + ".zip");
 			ProcessStartInfo info = new ProcessStartInfo(zipexe);
 			info.Arguments = string.Format("-r \"{0}\" \"{1}\"", zipFilename, uncompressedFile);
 			info.WindowStyle = ProcessWindowStyle.Hidden;
@@ -345,14 +345,14 @@ namespace Telrilor.Sandhi.LynX {
 		private string ConvertCompressedBytesToString(string unzipexe, byte[] data, Guid fileid) {
 			// Write the bytes to a file first.
 			string path = GetTempPath();
-			string filename = string.Format("{0}\\{1}{2}", path, fileid, ".zip");
+			string filename = Path.Combine(path, fileid + ".zip");
 			FileStream filehandle = System.IO.File.Open(filename, FileMode.CreateNew, FileAccess.ReadWrite, FileShare.None);
 			filehandle.Write(data, 0, data.Length);
 			filehandle.Flush();
 			filehandle.Close();
 
 			// We should have the file unzipped in the filename specified.
-			string newFilename = string.Format("{0}\\{1}{2}", path, fileid, ".xml");
+			string newFilename = Path.Combine(path, fileid + ".xml");
 			ProcessStartInfo info = new ProcessStartInfo(unzipexe);
 			info.Arguments = string.Format("-o -j \"{0}\"", filename);
 			info.WorkingDirectory = path;
@@ -379,7 +379,7 @@ namespace Telrilor.Sandhi.LynX {
 
 		private string CopyUploadFileToTempPath(string uploadFile, Guid fileid, string extension) {
 			string path = GetTempPath();
-			string newFilename = string.Format("{0}\\{1}.{2}", path, fileid.ToString(), extension);
+			string newFilename = Path.Combine(path, fileid.ToString() + "." + extension);
 			System.IO.File.Copy(uploadFile, newFilename);
 			return newFilename;
 		}
@@ -686,6 +686,27 @@ namespace WebReference {
         
         /// <remarks/>
         Url = 10,
+
+        /// <remarks/>
+        ContentFile = 20,
+
+        /// <remarks/>
+        PDF = 21,
+
+        /// <remarks/>
+        UserExit1 = 22,
+
+        /// <remarks/>
+        XML = 23,
+
+        /// <remarks/>
+        FilePointer = 24,
+
+        /// <remarks/>
+        SmartDBStorageLocator = 25,
+
+        /// <remarks/>
+        CSV_Data = 26,
     }
 }
 

@@ -1013,7 +1013,7 @@ namespace Telrilor.Sandhi.LynX
             webRequest.GetOutputAttachments
                 = documentRequest.GetOutputAttachments;
             webRequest.InterfaceBatchId = documentRequest.InterfaceBatchId;
-            webRequest.OutputAttachmentType = documentRequest.OutputAttachmentType;
+            webRequest.OutputAttachmentType = (WebReference.MediaObjectType)documentRequest.OutputAttachmentType;
             // The password is taken through GetPassword rather than a property. EncryptPassword is
             // copied alongside it.
             webRequest.Password = documentRequest.GetPassword();
@@ -1047,7 +1047,7 @@ namespace Telrilor.Sandhi.LynX
                         WebReference.DocumentAttachment wrAttachment
                                 = new WebReference.DocumentAttachment();
 
-                        wrAttachment.ObjectType = attachment.ObjectType;
+                        wrAttachment.ObjectType = (WebReference.MediaObjectType)attachment.ObjectType;
                         wrAttachment.FileName = attachment.FileName;
                         wrAttachment.ItemName = attachment.ItemName;
                         wrAttachment.Key = attachment.Key;
