@@ -66,7 +66,6 @@ namespace StandIn
             _user = user;
             _password = password;
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            _listener.AuthenticationSchemes = user == null ? AuthenticationSchemes.Anonymous : AuthenticationSchemes.Basic;
             Url = "http://127.0.0.1:" + port + "/LynXWebService.asmx";
         }
 
@@ -105,9 +104,12 @@ namespace StandIn
             HttpListenerResponse response = context.Response;
             if (_user != null)
             {
-                HttpListenerBasicIdentity identity
-                    = context.User == null ? null : context.User.Identity as HttpListenerBasicIdentity;
-                if (identity == null || identity.Name != _user || identity.Password != _password)
+                // HTTP Basic is checked here: Mono's listener, left to do it, answers the challenge
+                // without reading the request, and the connection then stalls.
+                string authorization = context.Request.Headers["Authorization"] ?? "";
+                string given = authorization.StartsWith("Basic ")
+                    ? Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6))) : null;
+                if (given != _user + ":" + _password)
                 {
                     // The body is read first, so that the connection is ready for the next request.
                     context.Request.InputStream.CopyTo(Stream.Null);
