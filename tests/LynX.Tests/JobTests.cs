@@ -77,7 +77,7 @@ namespace LynX.Tests
         /// the service stored: the file's, or for a FilePointer its path.
         /// </summary>
         [Theory]
-        [InlineData(MediaObjectType.ContentFile, "note.txt", true)]
+        [InlineData(MediaObjectType.ContentFile, "Note.TXT", true)]
         [InlineData(MediaObjectType.PDF, "scan.pdf", false)]
         [InlineData(MediaObjectType.FilePointer, "pointer.doc", false)]
         public void AttachmentReachesTheSet(MediaObjectType type, string name, bool compressed)
