@@ -99,15 +99,15 @@ namespace Telrilor.Sandhi.LynX {
 				ValidateZipAndUnZip(out zipexe, out unzipexe);
 				Guid fileid = Guid.NewGuid();
 				inputFileIdentifier = fileid.ToString();
-				string uploadTempFile = CopyUploadFileToTempPath(fileinfo.FullName, fileid, extension.Substring(1));
+				string uploadTempFile = CopyUploadFileToTempPath(fileinfo.FullName, fileid, extension.TrimStart('.'));
 				data = ConvertFileToCompressedBytes(zipexe, uploadTempFile, fileid);
 				if (System.IO.File.Exists(uploadTempFile)) System.IO.File.Delete(uploadTempFile);
 			}
 			else {
-				FileStream filestream = new FileStream(fileinfo.FullName, FileMode.Open, FileAccess.Read);
-				data = new byte[filestream.Length];
-                filestream.Read(data, 0, (int)filestream.Length);
-				filestream.Close();
+				using (FileStream filestream = new FileStream(fileinfo.FullName, FileMode.Open, FileAccess.Read)) {
+					data = new byte[filestream.Length];
+					filestream.Read(data, 0, (int)filestream.Length);
+				}
 			}
 
 			Boolean result = this.AddAttachmentToSet((ulong)setId, (ushort)attachmentType, fileinfo.Name, extension, key, queueName, itemName, data, compressed, inputFileIdentifier);
@@ -154,10 +154,10 @@ namespace Telrilor.Sandhi.LynX {
 				if (System.IO.File.Exists(uploadTempFile)) System.IO.File.Delete(uploadTempFile);
 			}
 			else {
-				FileStream filestream = new FileStream(uploadFile, FileMode.Open, FileAccess.Read);
-				data = new byte[filestream.Length];
-                filestream.Read(data, 0, (int)filestream.Length);
-				filestream.Close();
+				using (FileStream filestream = new FileStream(uploadFile, FileMode.Open, FileAccess.Read)) {
+					data = new byte[filestream.Length];
+					filestream.Read(data, 0, (int)filestream.Length);
+				}
 			}
 
 			ulong result = this.UploadInterfaceBatch((ulong)batchID, developerMode, source, data, finalize, compressed, inputFileIdentifier);
@@ -294,6 +294,7 @@ namespace Telrilor.Sandhi.LynX {
 			process.Start();
 			process.WaitForExit();
 			string msg = process.StandardOutput.ReadToEnd();
+			process.Close();
 
 			if (!System.IO.File.Exists(zipFilename)) {
 				throw new System.Exception("An error occured in compressing the data.");
@@ -324,6 +325,7 @@ namespace Telrilor.Sandhi.LynX {
 			process.StartInfo = info;
 			process.Start();
 			process.WaitForExit();
+			process.Close();
 
 			if (!System.IO.File.Exists(zipFilename)) {
 				throw new System.Exception("An error occured in compressing the data.");
@@ -365,6 +367,7 @@ namespace Telrilor.Sandhi.LynX {
 			process.Start();
 			process.WaitForExit();
 			string msg = process.StandardOutput.ReadToEnd();
+			process.Close();
 			if (!System.IO.File.Exists(newFilename)) {
 				throw new System.Exception("An error occured in decompressing the data.");
 			}

@@ -125,9 +125,11 @@ namespace Telrilor.Sandhi.LynX
             HttpWebRequest request = (HttpWebRequest)base.GetWebRequest(uri);
 
             // Keep-alive, together with unsafe authenticated connection sharing, lets later calls
-            // reuse an already authenticated connection instead of negotiating again.
+            // reuse an already authenticated connection instead of negotiating again. Each identity
+            // gets its own connection group, so a switch of credentials never reuses another's.
             request.KeepAlive = true;
             request.UnsafeAuthenticatedConnectionSharing = true;
+            request.ConnectionGroupName = (_credentials == null) ? null : _credentials.Domain + "\\" + _credentials.UserName;
 
             // Timeout is in milliseconds. It is also used as the read/write timeout so that a slow
             // stream cannot outlast the overall limit.
@@ -542,13 +544,12 @@ namespace Telrilor.Sandhi.LynX
                 else
                 {
                     // The whole file is read into one array sized to the file's length, and the
-                    // stream is closed once the read is done.
-                    FileStream fileStream = new FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read);
-
-                    bytes = new byte[fileStream.Length];
-                    fileStream.Read(bytes, 0, (int)fileStream.Length);
-
-                    fileStream.Close();
+                    // stream is closed once the read is done or fails.
+                    using (FileStream fileStream = new FileStream(fileInfo.FullName, FileMode.Open, FileAccess.Read))
+                    {
+                        bytes = new byte[fileStream.Length];
+                        fileStream.Read(bytes, 0, (int)fileStream.Length);
+                    }
                 }
             }
             else
@@ -634,12 +635,11 @@ namespace Telrilor.Sandhi.LynX
             else
             {
                 // The whole file is read into memory in one array with no compression.
-                FileStream fileStream = new FileStream(uploadFile, FileMode.Open, FileAccess.Read);
-
-                bytes = new byte[fileStream.Length];
-                fileStream.Read(bytes, 0, (int)fileStream.Length);
-
-                fileStream.Close();
+                using (FileStream fileStream = new FileStream(uploadFile, FileMode.Open, FileAccess.Read))
+                {
+                    bytes = new byte[fileStream.Length];
+                    fileStream.Read(bytes, 0, (int)fileStream.Length);
+                }
             }
 
             retBatchID = UploadInterfaceBatch((ulong)batchID, 
