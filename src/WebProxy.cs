@@ -102,11 +102,11 @@ namespace Telrilor.Sandhi.LynX
 	        {
                 // The default 2.1 is applied before the conversion. If Convert.ToDecimal throws,
                 // the version is left at 2.1 and the exception goes to the caller.
-                this.WebServiceVersion = (decimal) 2.1;
+                this.WebServiceVersion = 2.1m;
                 decimal temp = Convert.ToDecimal(version);
                 // Zero and negative inputs mean "use the default" rather than an error.
                 if (temp <= 0)
-                    this.WebServiceVersion = (decimal) 2.1;
+                    this.WebServiceVersion = 2.1m;
                 else
                     this.WebServiceVersion = temp;
 	        }//end try
@@ -304,7 +304,7 @@ namespace Telrilor.Sandhi.LynX
                 // This makes sure a version is known, defaulting it to 2.1, and creates the helper
                 // when the version is below 2.
                 this.CheckVersionAndCreateProxy11();
-                if (_webserviceversion >= (decimal) 2)
+                if (_webserviceversion >= 2)
                 {
                     // The int id is widened to ulong by an unchecked cast, so a negative id such
                     // as -1 becomes 18446744073709551615.
@@ -529,7 +529,7 @@ namespace Telrilor.Sandhi.LynX
                     this.CheckVersionAndCreateProxy11();
                     // The version check runs only on the compressed path that reads the file.
                     // Uncompressed uploads and FilePointer always use the version 2 operation.
-                    if (_webserviceversion >= (decimal) 2)
+                    if (_webserviceversion >= 2)
                     {
                         bytes = CompressionUtil.ConvertFileToCompressedBytes(fileInfo.FullName);
                     }
@@ -616,7 +616,7 @@ namespace Telrilor.Sandhi.LynX
             if (compressed)
             {
                 this.CheckVersionAndCreateProxy11();
-                if (_webserviceversion >= (decimal) 2)
+                if (_webserviceversion >= 2)
                 {
                     bytes = CompressionUtil.ConvertFileToCompressedBytes(uploadFile);
                 }
@@ -688,7 +688,7 @@ namespace Telrilor.Sandhi.LynX
             if (compressed)
             {
                 this.CheckVersionAndCreateProxy11();
-                if (_webserviceversion >= (decimal) 2)
+                if (_webserviceversion >= 2)
                 {
                     // With compression against version 2 or above, the document is compressed
                     // locally and the true flag tells the service so.
@@ -819,7 +819,7 @@ namespace Telrilor.Sandhi.LynX
             if (compressed)
             {
                 this.CheckVersionAndCreateProxy11();
-                if (_webserviceversion >= (decimal) 2)
+                if (_webserviceversion >= 2)
                 {
                     byte[] byte_errors = GetInterfaceBatchErrors((ulong)batchID, true);
                     string str_errors = CompressionUtil.ConvertCompressedBytesToString(byte_errors);
@@ -877,9 +877,9 @@ namespace Telrilor.Sandhi.LynX
                 // A version that has not been set, or was cleared after a failure, defaults to the
                 // newer service.
                 if (_webserviceversion <= 0)
-                    _webserviceversion = (decimal) 2.1;
+                    _webserviceversion = 2.1m;
 
-                if (_webserviceversion >= (decimal) 2)
+                if (_webserviceversion >= 2)
                     return;
 
                 if (_webserviceversion >= 1)
@@ -941,7 +941,7 @@ namespace Telrilor.Sandhi.LynX
                 HttpWebResponse resp = (HttpWebResponse)webEx.Response;
                 if (resp.StatusCode == HttpStatusCode.NotFound)
                 {
-                    _webserviceversion = (decimal) 1.0;
+                    _webserviceversion = 1;
                     CreateProxy11();
                     return;
                 }
@@ -964,7 +964,7 @@ namespace Telrilor.Sandhi.LynX
         /// </summary>
         private void CreateProxy11()
         {
-            if (_webserviceversion < (decimal) 2)
+            if (_webserviceversion < 2)
             {
                 _proxy11 = new WebProxy11();
 
