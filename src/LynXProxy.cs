@@ -38,13 +38,11 @@ namespace Telrilor.Sandhi.LynX {
 				ValidateZipAndUnZip(out zipexe, out unzipexe);
 				Guid fileid = Guid.NewGuid();
 				byte[] data = GetDocumentEx((ulong)documentId, true, fileid.ToString());
-				string result = ConvertCompressedBytesToString(unzipexe, data, fileid);
-				return result;
+				return ConvertCompressedBytesToString(unzipexe, data, fileid);
 			}
 			else {
 				byte[] data = GetDocumentEx((ulong)documentId, false, null);
-				string result = Encoding.Unicode.GetString(data);
-				return result;
+				return Encoding.Unicode.GetString(data);
 			}
 		}
 
@@ -110,8 +108,7 @@ namespace Telrilor.Sandhi.LynX {
 				}
 			}
 
-			Boolean result = this.AddAttachmentToSet((ulong)setId, (ushort)attachmentType, fileinfo.Name, extension, key, queueName, itemName, data, compressed, inputFileIdentifier);
-			return result;
+			return this.AddAttachmentToSet((ulong)setId, (ushort)attachmentType, fileinfo.Name, extension, key, queueName, itemName, data, compressed, inputFileIdentifier);
 		}
 
 		/// <remarks/>
@@ -160,8 +157,7 @@ namespace Telrilor.Sandhi.LynX {
 				}
 			}
 
-			ulong result = this.UploadInterfaceBatch((ulong)batchID, developerMode, source, data, finalize, compressed, inputFileIdentifier);
-			return (int) result;
+			return (int)this.UploadInterfaceBatch((ulong)batchID, developerMode, source, data, finalize, compressed, inputFileIdentifier);
 		}
 
 		/// <remarks/>
@@ -188,16 +184,14 @@ namespace Telrilor.Sandhi.LynX {
 
 				byte[] rdata = this.ProcessDocumentEx(mode, password, (ulong)attachmentsetID, (ulong)interfacebatchID, data, true, fileid.ToString());
 
-				string result = ConvertCompressedBytesToString(unzipexe, rdata, fileid);
-				return result;
+				return ConvertCompressedBytesToString(unzipexe, rdata, fileid);
 			}
 			else {
 				byte[] data = Encoding.Unicode.GetBytes(document);
 
 				byte[] rdata = this.ProcessDocumentEx(mode, password, (ulong)attachmentsetID, (ulong)interfacebatchID, data, false, null);
 
-				string result = Encoding.Unicode.GetString(rdata);
-				return result;
+				return Encoding.Unicode.GetString(rdata);
 			}
 		}
 		
@@ -222,13 +216,11 @@ namespace Telrilor.Sandhi.LynX {
 				ValidateZipAndUnZip(out zipexe, out unzipexe);
 				Guid fileid = Guid.NewGuid();
 				byte[] data = this.GetInterfaceBatchErrors((ulong)batchID, true, fileid.ToString());
-				string result = ConvertCompressedBytesToString(unzipexe, data, fileid);
-				return result;
+				return ConvertCompressedBytesToString(unzipexe, data, fileid);
 			}
 			else {				
 				byte[] data = this.GetInterfaceBatchErrors((ulong)batchID, false, null);
-                string result = Encoding.Unicode.GetString(data);
-				return result;
+				return Encoding.Unicode.GetString(data);
 			}
 		}
 
@@ -293,7 +285,7 @@ namespace Telrilor.Sandhi.LynX {
 			process.StartInfo = info;
 			process.Start();
 			process.WaitForExit();
-			string msg = process.StandardOutput.ReadToEnd();
+			process.StandardOutput.ReadToEnd();
 			process.Close();
 
 			if (!System.IO.File.Exists(zipFilename)) {
@@ -366,7 +358,7 @@ namespace Telrilor.Sandhi.LynX {
 			process.StartInfo = info;
 			process.Start();
 			process.WaitForExit();
-			string msg = process.StandardOutput.ReadToEnd();
+			process.StandardOutput.ReadToEnd();
 			process.Close();
 			if (!System.IO.File.Exists(newFilename)) {
 				throw new System.Exception("An error occured in decompressing the data.");

@@ -309,8 +309,7 @@ namespace Telrilor.Sandhi.LynX
                     // The int id is widened to ulong by an unchecked cast, so a negative id such
                     // as -1 becomes 18446744073709551615.
                     byte[] docBytes = GetDocumentEx((ulong)documentId, true);
-                    string docStr = CompressionUtil.ConvertCompressedBytesToString(docBytes);
-                    return(docStr);
+                    return CompressionUtil.ConvertCompressedBytesToString(docBytes);
                 }
                 else
                 {
@@ -324,8 +323,7 @@ namespace Telrilor.Sandhi.LynX
                 byte[] docBytes = GetDocumentEx((ulong)documentId, false);
                 // Uncompressed bytes are decoded as UTF-16, matching the encoding ProcessDocument2
                 // uses when sending.
-                string docStr = System.Text.Encoding.Unicode.GetString(docBytes);
-                return(docStr);
+                return System.Text.Encoding.Unicode.GetString(docBytes);
             }
         }
 
@@ -369,10 +367,7 @@ namespace Telrilor.Sandhi.LynX
             WebReference.DocumentRequest wrResponseRequest
                 = this.GetDocumentRequest(wrRequest);
 
-            DocumentRequest responseRequest
-                = this.ConvertFromWebReferenceDocumentRequest(wrResponseRequest);
-
-            return responseRequest;
+            return this.ConvertFromWebReferenceDocumentRequest(wrResponseRequest);
         }
 
         /// <summary>
@@ -520,7 +515,6 @@ namespace Telrilor.Sandhi.LynX
             }
 
             byte[] bytes;
-            bool result;
 
             if (readfile)
             {
@@ -560,13 +554,11 @@ namespace Telrilor.Sandhi.LynX
 
             // Only the file name without its folder and the dotted, lowercase extension go to the
             // service. For example, C:\in\Report.PDF is sent as "Report.PDF" and ".pdf".
-            result = AddAttachmentToSet(
+            return AddAttachmentToSet(
                                       (ulong)setId, (ushort)attachmentType,
                                       fileInfo.Name, extension,
                                       key, queueName, itemName,
                                       bytes, compressed);
-
-            return (result);
         }
 
         /// <summary>
@@ -611,7 +603,6 @@ namespace Telrilor.Sandhi.LynX
             }
 
             byte[] bytes;
-            ulong retBatchID;
 
             if (compressed)
             {
@@ -642,15 +633,14 @@ namespace Telrilor.Sandhi.LynX
                 }
             }
 
-            retBatchID = UploadInterfaceBatch((ulong)batchID, 
+            // The service's ulong id is cast to int without overflow checking, so ids above
+            // int.MaxValue wrap round.
+            return (int)UploadInterfaceBatch((ulong)batchID, 
                                                 developerMode, 
                                                 source, 
                                                 bytes,
                                                 finalize,
                                                 compressed);
-            // The service's ulong id is cast to int without overflow checking, so ids above
-            // int.MaxValue wrap round.
-            return ((int) retBatchID);
         }
 
         /// <summary>
@@ -730,8 +720,7 @@ namespace Telrilor.Sandhi.LynX
                                                         (ulong)interfacebatchID,
                                                         docBytes, false);
 
-                string respStr = System.Text.Encoding.Unicode.GetString(respBytes);
-                return (respStr);
+                return System.Text.Encoding.Unicode.GetString(respBytes);
             }
         }
 
@@ -768,10 +757,7 @@ namespace Telrilor.Sandhi.LynX
             WebReference.DocumentRequest wrResponseRequest  = 
                 this.ProcessDocumentRequest(wrRequest);
 
-            DocumentRequest responseRequest = 
-                this.ConvertFromWebReferenceDocumentRequest(wrResponseRequest);
-
-            return(responseRequest);
+            return this.ConvertFromWebReferenceDocumentRequest(wrResponseRequest);
         }
 
         /// <summary>
@@ -822,8 +808,7 @@ namespace Telrilor.Sandhi.LynX
                 if (_webserviceversion >= 2)
                 {
                     byte[] byte_errors = GetInterfaceBatchErrors((ulong)batchID, true);
-                    string str_errors = CompressionUtil.ConvertCompressedBytesToString(byte_errors);
-                    return str_errors;
+                    return CompressionUtil.ConvertCompressedBytesToString(byte_errors);
                 }
                 else
                 {
@@ -833,8 +818,7 @@ namespace Telrilor.Sandhi.LynX
             else
             {
                 byte[] byte_errors = GetInterfaceBatchErrors((ulong)batchID, false);
-                string str_errors = System.Text.Encoding.Unicode.GetString(byte_errors);
-                return str_errors;
+                return System.Text.Encoding.Unicode.GetString(byte_errors);
             }            
         }
 
