@@ -298,12 +298,12 @@ namespace Telrilor.Sandhi.LynX {
 				zipFileHandle.Close();
 				throw new System.Exception("File size is too large. Size: " + zipFileHandle.Length.ToString());
 			}
-			byte[] data1 = new byte[zipFileHandle.Length];
-            zipFileHandle.Read(data1, 0, Convert.ToInt32(zipFileHandle.Length));
+			byte[] zipData = new byte[zipFileHandle.Length];
+            zipFileHandle.Read(zipData, 0, Convert.ToInt32(zipFileHandle.Length));
 			zipFileHandle.Close();
 			System.IO.File.Delete(zipFilename);
 
-			return data1;
+			return zipData;
 		}
 
 		private byte[] ConvertFileToCompressedBytes(string zipexe, string uncompressedFile, Guid fileid) {
@@ -328,12 +328,12 @@ namespace Telrilor.Sandhi.LynX {
 				zipFileHandle.Close();
 				throw new System.Exception("File size is too large. Size: " + zipFileHandle.Length.ToString());
 			}
-			byte[] data1 = new byte[zipFileHandle.Length];
-            zipFileHandle.Read(data1, 0, Convert.ToInt32(zipFileHandle.Length));
+			byte[] zipData = new byte[zipFileHandle.Length];
+            zipFileHandle.Read(zipData, 0, Convert.ToInt32(zipFileHandle.Length));
 			zipFileHandle.Close();
 			System.IO.File.Delete(zipFilename);
 
-			return data1;
+			return zipData;
 		}
 
 		private string ConvertCompressedBytesToString(string unzipexe, byte[] data, Guid fileid) {

@@ -103,12 +103,12 @@ namespace Telrilor.Sandhi.LynX
                 // The default 2.1 is applied before the conversion. If Convert.ToDecimal throws,
                 // the version is left at 2.1 and the exception goes to the caller.
                 this.WebServiceVersion = 2.1m;
-                decimal temp = Convert.ToDecimal(version);
+                decimal requestedVersion = Convert.ToDecimal(version);
                 // Zero and negative inputs mean "use the default" rather than an error.
-                if (temp <= 0)
+                if (requestedVersion <= 0)
                     this.WebServiceVersion = 2.1m;
                 else
-                    this.WebServiceVersion = temp;
+                    this.WebServiceVersion = requestedVersion;
 	        }//end try
 	        catch (Exception)
 	        {
